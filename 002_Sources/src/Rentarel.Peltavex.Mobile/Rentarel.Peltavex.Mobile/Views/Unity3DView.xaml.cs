@@ -1,0 +1,23 @@
+using Rentarel.Peltavex.Mobile.DependencyServices;
+using System;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Rentarel.Peltavex.Mobile.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class Unity3DView : ContentPage
+    {
+        public Unity3DView()
+        {
+            InitializeComponent();
+        }
+
+        void Button_Clicked(object sender, EventArgs e)
+        {
+            var unity = DependencyService.Get<IPeltavexGame>();
+
+            unity.OpenGame("MotoOitoPack");
+        }
+    }
+}

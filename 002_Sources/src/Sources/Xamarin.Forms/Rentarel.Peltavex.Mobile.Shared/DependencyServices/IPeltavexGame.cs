@@ -1,0 +1,7 @@
+namespace Rentarel.Peltavex.Mobile.DependencyServices
+{
+    public interface IPeltavexGame
+    {
+        void OpenGame(string sceneId);
+    }
+}

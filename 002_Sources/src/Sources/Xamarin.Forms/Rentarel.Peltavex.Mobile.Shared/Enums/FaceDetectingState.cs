@@ -1,0 +1,9 @@
+namespace Rentarel.Peltavex.Mobile.Enums
+{
+    public enum FaceDetectingState
+    {
+        NoDetecting,
+        Detecting,
+        Detected
+    }
+}

@@ -1,0 +1,29 @@
+namespace Rentarel.Peltavex.Mobile.Enums
+{
+    public enum PermissionEnum
+    {
+        StorageWrite,
+        StorageRead,
+        Speech,
+        Sms,
+        Sensors,
+        Reminders,
+        Photos,
+        Phone,
+        NetworkState,
+        Microphone,
+        Media,
+        Maps,
+        LocationAlways,
+        LocationWhenInUse,
+        LaunchApp,
+        Flashlight,
+        ContactsWrite,
+        ContactsRead,
+        Camera,
+        CalendarWrite,
+        CalendarRead,
+        Battery,
+        Vibrate
+    }
+}

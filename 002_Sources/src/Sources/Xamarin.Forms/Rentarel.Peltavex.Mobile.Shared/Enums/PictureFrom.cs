@@ -1,0 +1,8 @@
+namespace Rentarel.Peltavex.Mobile.Enums
+{
+    public enum PictureFromEnum
+    {
+        Camera,
+        Gallery
+    }
+}

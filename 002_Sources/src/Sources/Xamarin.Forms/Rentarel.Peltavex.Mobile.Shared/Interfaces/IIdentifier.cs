@@ -1,0 +1,7 @@
+namespace Rentarel.Peltavex.Mobile.Interfaces
+{
+    public interface IIdentifier
+    {
+        string GetId();
+    }
+}
