@@ -20,15 +20,15 @@ namespace Rentarel.Peltavex.Mobile.ViewModels
             {
                 await CrossMedia.Current.Initialize();
 
-                if ((pictureFrom == PictureFromEnum.takePhoto && !CrossMedia.Current.IsCameraAvailable) ||
-                    (pictureFrom == PictureFromEnum.takePhoto && !CrossMedia.Current.IsTakePhotoSupported))
+                if ((pictureFrom == PictureFromEnum.Camera && !CrossMedia.Current.IsCameraAvailable) ||
+                    (pictureFrom == PictureFromEnum.Camera && !CrossMedia.Current.IsTakePhotoSupported))
                 {
                     throw new Exception("A câmera não está disponível");
                 }
 
                 MediaFile file;
 
-                if (pictureFrom == PictureFromEnum.takePhoto)
+                if (pictureFrom == PictureFromEnum.Camera)
                 {
                     file = await CrossMedia.Current.TakePhotoAsync(new StoreCameraMediaOptions()
                     {
