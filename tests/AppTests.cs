@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Plugin.CameraView.Abstractions;
 using Plugin.Media;
-using Rentarel.Peltavex.Mobile;
 using Rentarel.Peltavex.Mobile.Controls;
 using Rentarel.Peltavex.Mobile.Enums;
 using Rentarel.Peltavex.Mobile.ViewModels;
@@ -33,7 +32,7 @@ namespace Rentarel.Peltavex.Tests
             Permissions.Granted.Clear();
             Geolocation.LastKnown = null;
             Geolocation.IsEnabled = true;
-            navigation = (NavigationPage)new App().MainPage;
+            navigation = (NavigationPage)new Mobile.App().MainPage;
             view = navigation.CurrentPage.Descendants().OfType<HybridWebView>().Single();
             view.PropertyChanged += (sender, e) =>
             {
@@ -90,6 +89,123 @@ namespace Rentarel.Peltavex.Tests
             Assert.True(page.Tap("BackButton"));
             Assert.IsType<MainView>(navigation.CurrentPage);
             Assert.Equal("cb('');", scripts.Single());
+        }
+
+        [Fact]
+        public void RequestPermission_AnswersSuccessWhenAllAreGranted()
+        {
+            Permissions.Allowed.UnionWith(new[] { "Camera", "Microphone" });
+            Send("requestPermission", "[\"Camera\",\"Microphone\"]");
+            Assert.Equal("cb('{\"success\":true,\"response\":\"Permissões concedidas\"}');", scripts.Single());
+        }
+
+        [Fact]
+        public void RequestPermission_NamesTheFirstRefusedOrUnknown()
+        {
+            Permissions.Allowed.Add("Camera");
+            Send("requestPermission", "[\"Camera\",\"Microphone\",\"Photos\"]");
+            Send("requestPermission", "[\"Sms\"]");
+            Assert.Equal(new[]
+            {
+                "cb('{\"success\":false,\"response\":\"Permissão não concedida para Microphone\"}');",
+                "cb('{\"success\":false,\"response\":\"Permissão não encotrada\"}');"
+            }, scripts);
+        }
+
+        [Fact]
+        public void GetCurrentLocation_AnswersTheFixAndReusesARecentAccurateOne()
+        {
+            Permissions.Granted.Add("LocationWhenInUse");
+            Geolocation.Fix = new Location(-23.5, -46.6) { Accuracy = 150 };
+            Send("getCurrentLocation", "");
+            Geolocation.Fix = new Location(-22.9, -43.2) { Accuracy = 10 };
+            Send("getCurrentLocation", "");
+            Geolocation.Fix = new Location(1, 2) { Accuracy = 10 };
+            Send("getCurrentLocation", "");
+            Assert.Equal(new[]
+            {
+                "window.csharpCallback('{\"coordinates\":[-46.6,-23.5],\"accuracy\":150.0,\"errorMessage\":\"\"}');",
+                "window.csharpCallback('{\"coordinates\":[-43.2,-22.9],\"accuracy\":10.0,\"errorMessage\":\"\"}');",
+                "window.csharpCallback('{\"coordinates\":[-43.2,-22.9],\"accuracy\":10.0,\"errorMessage\":\"\"}');"
+            }, scripts);
+        }
+
+        [Fact]
+        public void GetCurrentLocation_AnswersWhyThereIsNoFix()
+        {
+            Geolocation.Fix = new Location(-23.5, -46.6) { Accuracy = 10 };
+            Send("getCurrentLocation", "");
+            Permissions.Granted.Add("LocationWhenInUse");
+            Geolocation.IsEnabled = false;
+            Send("getCurrentLocation", "");
+            Assert.Equal(new[]
+            {
+                "window.csharpCallback('{\"coordinates\":null,\"accuracy\":null,\"errorMessage\":\"Para prosseguir é necessário permitir acesso ao serviço de geolocalização\"}');",
+                "window.csharpCallback('{\"coordinates\":null,\"accuracy\":null,\"errorMessage\":\"Não conseguimos te encontrar, verifique se a localização do celular está ativa\"}');"
+            }, scripts);
+        }
+
+        [Fact]
+        public void ShareLink_HandsTheLinkToTheShareSheet()
+        {
+            ShareTextRequest shared = null;
+            Action<ShareTextRequest> sheet = request => shared = request;
+            Share.Requested += sheet;
+            Send("shareLink", "{\"Uri\":\"https://x.example/1\",\"Subject\":\"S\",\"Text\":\"T\",\"Title\":\"Ti\"}");
+            Share.Requested -= sheet;
+            Assert.Equal(("https://x.example/1", "S", "T", "Ti"), (shared.Uri, shared.Subject, shared.Text, shared.Title));
+        }
+
+        [Fact]
+        public void BackButton_RunsThePageHandlerAndStays()
+        {
+            Assert.True(navigation.SendBackButtonPressed());
+            Assert.IsType<MainView>(navigation.CurrentPage);
+            Assert.Equal("window.backButton('');", scripts.Single());
+        }
+
+        [Fact]
+        public void Bridge_IgnoresEmptyUnknownOrUnsafeCallsAndEscapesAnswers()
+        {
+            view.InvokeAction("");
+            Send("unknown", "x");
+            Send("requestPermission", "[]", "alert(1);cb");
+            view.InvokeCallback("it's\r\na \\ b", "cb");
+            Assert.Equal("cb('it\\'s\\r\\na \\\\ b');", scripts.Single());
+        }
+
+        [Fact]
+        public async Task GetPicture_AnswersThePhotoAsBase64()
+        {
+            var files = new FileViewModel();
+            CrossMedia.Current.IsCameraAvailable = true;
+            CrossMedia.Current.CameraPicture = new byte[] { 1, 2, 3 };
+            CrossMedia.Current.PickedFile = Path.GetTempFileName();
+            File.WriteAllBytes(CrossMedia.Current.PickedFile, new byte[] { 9 });
+            Assert.Equal("AQID", await files.GetPicture(PictureFromEnum.Camera));
+            Assert.Equal("CQ==", await files.GetPicture(PictureFromEnum.Gallery));
+        }
+
+        [Fact]
+        public async Task GetPicture_FailsWithoutCameraOrPick()
+        {
+            var files = new FileViewModel();
+            CrossMedia.Current.IsCameraAvailable = false;
+            CrossMedia.Current.PickedFile = null;
+            Assert.Equal("A câmera não está disponível", (await Assert.ThrowsAsync<Exception>(() => files.GetPicture(PictureFromEnum.Camera))).Message);
+            Assert.Equal("Não foi possível pegar o arquivo, tente novamente", (await Assert.ThrowsAsync<Exception>(() => files.GetPicture(PictureFromEnum.Gallery))).Message);
+        }
+
+        [Fact]
+        public async Task GetCurrentAddress_AnswersTheNearestPlacemarkOrNull()
+        {
+            var locations = new LocationViewModel();
+            Geocoding.Placemarks.Clear();
+            Assert.Null(await locations.GetCurrentAddress(-23.5, -46.6));
+            var far = new Placemark { Location = new Location(-22.9, -43.2) };
+            var near = new Placemark { Location = new Location(-23.6, -46.7) };
+            Geocoding.Placemarks.AddRange(new[] { far, near });
+            Assert.Same(near, await locations.GetCurrentAddress(-23.5, -46.6));
         }
     }
 }

@@ -46,7 +46,7 @@ namespace Xamarin.Forms
         // Host side: the user taps the first button or tappable view that NAME names: its x:Name, text, image or Tapped handler.
         public bool Tap(string name)
         {
-            foreach (var element in Descendants())
+            lock (Device.MainThread) foreach (var element in Descendants())
             {
                 if (element is Button button && (button.Text == name || (button as ImageButton)?.Source?.File == name))
                 {

@@ -12,8 +12,13 @@ namespace Xamarin.Forms
         // Set by the platform's Forms.Init.
         public static string RuntimePlatform { get; set; }
 
-        // There is no UI loop here: the action runs at once on the calling thread.
-        public static void BeginInvokeOnMainThread(Action action) => action();
+        // There is no UI loop here: the action runs at once on the calling thread, one at a time as on a UI thread.
+        internal static readonly object MainThread = new object();
+
+        public static void BeginInvokeOnMainThread(Action action)
+        {
+            lock (MainThread) action();
+        }
     }
 
     public class Command : ICommand
