@@ -11,6 +11,7 @@ using Rentarel.Peltavex.Mobile.Controls;
 using Rentarel.Peltavex.Mobile.Enums;
 using Rentarel.Peltavex.Mobile.ViewModels;
 using Rentarel.Peltavex.Mobile.Views;
+using SkiaSharp;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xunit;
@@ -80,6 +81,20 @@ namespace Rentarel.Peltavex.Tests
             Assert.True(page.Tap("Sim"));
             Assert.IsType<MainView>(navigation.CurrentPage);
             Assert.Equal("cb('BAU=');", scripts.Single());
+        }
+
+        [Fact]
+        public void TakePicture_OnIOSAnswersTheConfirmedPhotoAsJpeg()
+        {
+            using (var bitmap = new SKBitmap(2, 2))
+                CameraPreview.Picture = SKImage.FromBitmap(bitmap).Encode(SKEncodedImageFormat.Png, 100).ToArray();
+            Device.RuntimePlatform = Device.iOS;
+            var page = OpenCamera("Front");
+            page.Tap("TakePhoto_Tapped");
+            page.Tap("Sim");
+            Until(() => scripts.Count == 1);
+            Device.RuntimePlatform = Device.Android;
+            Assert.StartsWith("cb('/9j/", scripts[0]);
         }
 
         [Fact]
