@@ -42,7 +42,7 @@ namespace Rentarel.Peltavex.Tests
             };
         }
 
-        internal static void Until(Func<bool> condition) => Assert.True(SpinWait.SpinUntil(condition, 5000));
+        static void Until(Func<bool> condition) => Assert.True(SpinWait.SpinUntil(condition, 5000));
 
         void Send(string key, string value, string callback = "cb") =>
             view.InvokeAction(JsonConvert.SerializeObject(new { key, value, callback }));

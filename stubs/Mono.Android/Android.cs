@@ -144,15 +144,10 @@ namespace Android.Webkit
         public static event EventHandler<string> UrlLoaded, ScriptEvaluated;
 
         public WebSettings Settings { get; } = new WebSettings();
-        public string Url { get; private set; }
 
         public void AddJavascriptInterface(Java.Lang.Object obj, string interfaceName) => interfaces[interfaceName] = obj;
 
-        public void LoadUrl(string url)
-        {
-            Url = url;
-            UrlLoaded?.Invoke(this, url);
-        }
+        public void LoadUrl(string url) => UrlLoaded?.Invoke(this, url);
 
         public void EvaluateJavascript(string script, IValueCallback resultCallback) => ScriptEvaluated?.Invoke(this, script);
 

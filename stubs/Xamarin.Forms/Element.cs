@@ -198,7 +198,6 @@ namespace Xamarin.Forms
 
         public NavigationPage(Page root) { Push(root); }
 
-        public IReadOnlyList<Page> NavigationStack => stack;
         public Page CurrentPage => stack[stack.Count - 1];
 
         internal void Push(Page page)
