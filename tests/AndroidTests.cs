@@ -14,6 +14,7 @@ namespace Rentarel.Peltavex.Tests
     {
         readonly List<string> urls = new List<string>(), scripts = new List<string>();
         WebView webView;
+        readonly MainActivity activity = new MainActivity();
 
         public AndroidTests()
         {
@@ -26,7 +27,7 @@ namespace Rentarel.Peltavex.Tests
             {
                 if (sender == webView) scripts.Add(script);
             };
-            new MainActivity().PerformCreate(null);
+            activity.PerformCreate(null);
         }
 
         [Fact]
@@ -35,6 +36,9 @@ namespace Rentarel.Peltavex.Tests
             Assert.Matches(@"^https://webview\.mobileapp\.example\?rnd=\d+$", urls.Single());
             Assert.Equal("1.0", RuntimeInfo.PackageVersion);
             Assert.IsType<MainView>(((NavigationPage)Application.Current.MainPage).CurrentPage);
+
+            activity.Recreate();
+            Assert.Equal(2, urls.Count);
         }
 
         [Fact]
@@ -48,7 +52,8 @@ namespace Rentarel.Peltavex.Tests
         public void OpenGame_AnswersTheGameResult()
         {
             webView.CallInterface("jsBridge", "invokeAction", "{\"key\":\"openGame\",\"value\":\"MotoOitoPack\",\"callback\":\"onGame\"}");
-            Assert.Equal("onGame('{\"scene\":\"MotoOitoPack\",\"finished\":true}');", scripts.Single());
+            webView.CallInterface("jsBridge", "invokeAction", "{\"key\":\"openGame\",\"value\":\"Other\",\"callback\":\"onGame2\"}");
+            Assert.Equal(new[] { "onGame('{\"scene\":\"MotoOitoPack\",\"finished\":true}');", "onGame2('{\"scene\":\"Other\",\"finished\":true}');" }, scripts);
         }
 
         [Fact]

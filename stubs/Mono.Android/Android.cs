@@ -119,6 +119,17 @@ namespace Android.App
         // Host side: what Android does to start and to end the activity.
         public void PerformCreate(Bundle savedInstanceState) => OnCreate(savedInstanceState);
         public void PerformDestroy() => OnDestroy();
+
+        public bool IsChangingConfigurations { get; private set; }
+
+        // A configuration change the activity does not handle (dark mode, locale): destroyed and created again.
+        public void Recreate()
+        {
+            IsChangingConfigurations = true;
+            OnDestroy();
+            IsChangingConfigurations = false;
+            OnCreate(new Bundle());
+        }
     }
 }
 

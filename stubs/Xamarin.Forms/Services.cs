@@ -41,11 +41,16 @@ namespace Xamarin.Forms
 
     public static class MessagingCenter
     {
-        static readonly List<(string message, Delegate callback)> subscriptions = new List<(string, Delegate)>();
+        static readonly List<(object subscriber, string message, Delegate callback)> subscriptions = new List<(object, string, Delegate)>();
 
         public static void Subscribe<TSender, TArgs>(object subscriber, string message, Action<TSender, TArgs> callback) where TSender : class
         {
-            lock (subscriptions) subscriptions.Add((message, callback));
+            lock (subscriptions) subscriptions.Add((subscriber, message, callback));
+        }
+
+        public static void Unsubscribe<TSender, TArgs>(object subscriber, string message) where TSender : class
+        {
+            lock (subscriptions) subscriptions.RemoveAll(s => s.subscriber == subscriber && s.message == message && s.callback is Action<TSender, TArgs>);
         }
 
         public static void Send<TSender, TArgs>(TSender sender, string message, TArgs args) where TSender : class

@@ -26,7 +26,7 @@ namespace Rentarel.Peltavex.Mobile.Droid
         protected override void OnDestroy()
         {
             base.OnDestroy();
-            Process.KillProcess(Process.MyPid());
+            if (!IsChangingConfigurations) Process.KillProcess(Process.MyPid());
         }
     }
 }

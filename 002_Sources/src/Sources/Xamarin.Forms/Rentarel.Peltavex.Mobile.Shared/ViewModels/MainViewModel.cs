@@ -82,6 +82,7 @@ namespace Rentarel.Peltavex.Mobile.ViewModels
             {
                 MessagingCenter.Subscribe<Application, string>(Application.Current, "GAMEFINISH", (sender, result) =>
                 {
+                    MessagingCenter.Unsubscribe<Application, string>(Application.Current, "GAMEFINISH");
                     WebView.InvokeCallback(result, callback);
                 });
                 DependencyService.Get<IPeltavexGame>().OpenGame(param);
