@@ -59,9 +59,7 @@ namespace Rentarel.Peltavex.Mobile.ViewModels
                     result = memoryStream.ToArray();
                 }
 
-                string resultBase64 = Convert.ToBase64String(result);
-
-                return resultBase64;
+                return Convert.ToBase64String(result);
             }
             catch (Exception ex)
             {

@@ -44,12 +44,7 @@ namespace Rentarel.Peltavex.Mobile.ViewModels
         {
             try
             {
-                var address = (await Geocoding.GetPlacemarksAsync(lat, lng)).FirstOrDefault();
-
-                if (address != null)
-                    return address;
-
-                return null;
+                return (await Geocoding.GetPlacemarksAsync(lat, lng)).FirstOrDefault();
             }
             catch (FeatureNotSupportedException)
             {

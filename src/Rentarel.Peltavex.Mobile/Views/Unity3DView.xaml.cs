@@ -15,9 +15,7 @@ namespace Rentarel.Peltavex.Mobile.Views
 
         void Button_Clicked(object sender, EventArgs e)
         {
-            var unity = DependencyService.Get<IPeltavexGame>();
-
-            unity.OpenGame("MotoOitoPack");
+            DependencyService.Get<IPeltavexGame>().OpenGame("MotoOitoPack");
         }
     }
 }
