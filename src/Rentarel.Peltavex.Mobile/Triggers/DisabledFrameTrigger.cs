@@ -8,9 +8,8 @@ namespace Rentarel.Peltavex.Mobile.Triggers
 
         protected override void Invoke(VisualElement sender)
         {
-            var frame = sender as Frame;
-            var disabled = Disabled ? 0.3 : 1;           
-            frame.FadeTo(disabled, 300, Easing.SinOut);
+            var opacity = Disabled ? 0.3 : 1;
+            sender.FadeTo(opacity, 300, Easing.SinOut);
         }
     }
 }

@@ -9,12 +9,11 @@ namespace Rentarel.Peltavex.Mobile.Triggers
 
         protected override async void Invoke(VisualElement sender)
         {
-            var content = (StackLayout)sender;
             var translationY = Visible ? 0 : -20;
             var opacity = Visible ? 1 : 0;
             await Task.WhenAll(
-                    content.TranslateTo(0, translationY, 300, Easing.CubicOut),
-                    content.FadeTo(opacity, 300, Easing.CubicOut));
+                    sender.TranslateTo(0, translationY, 300, Easing.CubicOut),
+                    sender.FadeTo(opacity, 300, Easing.CubicOut));
         }
     }
 }

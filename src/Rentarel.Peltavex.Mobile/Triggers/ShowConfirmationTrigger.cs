@@ -8,9 +8,8 @@ namespace Rentarel.Peltavex.Mobile.Triggers
 
         protected override void Invoke(VisualElement sender)
         {
-            var frame = sender as Frame;
             var translationY = Visible ? 0 : 100;
-            frame.TranslateTo(0, translationY, 300, Easing.CubicInOut);
+            sender.TranslateTo(0, translationY, 300, Easing.CubicInOut);
         }
     }
 }
