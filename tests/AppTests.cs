@@ -20,7 +20,7 @@ using Xunit;
 
 namespace Rentarel.Peltavex.Tests
 {
-    // The shared app's jobs, as the page drives them through the HybridWebView on MainView.
+    // The shared app's native actions, as the page calls them through the HybridWebView on MainView.
     public class AppTests
     {
         readonly NavigationPage navigation;
